@@ -1,0 +1,10 @@
+namespace Vuforia
+{
+    /// <summary>
+    /// All behaviour comes from WordAbstractBehaviour.
+    /// </summary>
+    public class WordBehaviour : WordAbstractBehaviour
+    {
+
+    }
+}
