@@ -18,7 +18,7 @@ namespace ARPaint
 
         public void cbf_inputData(InputData inputData)
         {
-            if(inputData.inputType == INPUT_TYPE.BUTTON && inputData.buttonName == "Start")
+            if(inputData.inputType == INPUT_TYPE.CLICK_BUTTON && inputData.buttonName == "Start")
             {                                
             }
         }

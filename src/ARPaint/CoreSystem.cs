@@ -32,6 +32,18 @@ namespace ARPaint
         {
             #region // setup core systems //
 
+            // config
+            Config config = new Config();
+            ClimbGamePage.GAME_ROTATION = config.ClimbGameRotate;
+            ClimbGamePage.GAME_Y = config.ClimbGameY;
+            ClimbGamePage.GAME_Z = config.ClimbGameZ;
+            ClimbGamePage.FULL_GAME_TIME = config.ClimbGameTime;
+            ClimbGamePage.MUSIC_VOLUME = config.MusicVolume;
+            MusicGamePage.GAME_ROTATION = config.MusicGameRotate;
+            MusicGamePage.GAME_Y = config.MusicGameY;
+            MusicGamePage.GAME_Z = config.MusicGameZ;
+            MusicGamePage.MUSIC_VOLUME = config.MusicVolume;
+
             // model
             GameObject arCamGO = GameObject.Find("ARCamera");
             // The Android model is created whatever the platform.
@@ -105,7 +117,7 @@ namespace ARPaint
         int quitCount = 10;
         void OnExitApp(InputData inputData)
         {
-            if (inputData.inputType == INPUT_TYPE.BUTTON && inputData.buttonName == "Exit App")
+            if (inputData.inputType == INPUT_TYPE.CLICK_BUTTON && inputData.buttonName == "Exit App")
             {
                 quitCount--;
                 if (quitCount < 0)

@@ -21,7 +21,7 @@ namespace ARPaint{
 
 		// 按下按鈕，回主畫面
 		private void OnClick(InputData inputData){
-			if (inputData.inputType == InputData.INPUT_TYPE.BUTTON) {
+			if (inputData.inputType == INPUT_TYPE.CLICK_BUTTON) {
 				if (inputData.buttonName == "Home - Intro") {
 					pageCenter.toPage(PAGE.MAIN);
 				}

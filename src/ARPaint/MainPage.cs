@@ -20,7 +20,7 @@ namespace ARPaint{
 
 		// 按下按鈕，判斷是否開始遊戲
 		private void OnClick(InputData inputData){
-			if (inputData.inputType == InputData.INPUT_TYPE.BUTTON) {
+			if (inputData.inputType == INPUT_TYPE.CLICK_BUTTON) {
 				if (inputData.buttonName == "Start") {
 					pageCenter.toPage(PAGE.SCAN);
 				}

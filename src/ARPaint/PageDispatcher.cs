@@ -21,8 +21,8 @@ namespace ARPaint
             pages[(int)PAGE.MAIN] = new MainPage(this, inputCapturer);
             pages[(int)PAGE.SCAN] = new ScanPage(this, openCVModel, inputCapturer);
             pages[(int)PAGE.BOOM] = new BoomPage(this);
-            pages[(int)PAGE.CLIMB] = new ClimbGamePage(this, inputCapturer);
-            pages[(int)PAGE.MUSIC] = new MusicGamePage(this, inputCapturer);
+            pages[(int)PAGE.CLIMB_GAME] = new ClimbGamePage(this, inputCapturer);
+            pages[(int)PAGE.MUSIC_GAME] = new MusicGamePage(this, inputCapturer);
             pages[(int)PAGE.INTRO] = new IntroPage(this, inputCapturer);
             
             // MAIN is entered at construction without a prior exit.

@@ -47,7 +47,7 @@ namespace ARPaint
 
         private void OnClick(ZenleVio.Input.InputData inputData)
         {
-            if (inputData.inputType == ZenleVio.Input.INPUT_TYPE.BUTTONCLICK)
+            if (inputData.inputType == ZenleVio.Input.INPUT_TYPE.CLICK_BUTTON)
             {
                 if (inputData.buttonName == "Home - Scan")
                 {
