@@ -32,6 +32,9 @@ namespace ARPaint.Tests
             Player = new Player.Player();
         }
 
+        /// <summary>All that the run printed so far.</summary>
+        public string Output { get { return output.ToString().Replace("\r", ""); } }
+
         /// <summary>Runs the commands; returns what they printed.</summary>
         public string Run(params string[] commands)
         {
