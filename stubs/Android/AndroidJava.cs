@@ -62,9 +62,8 @@ namespace UnityEngine
     /// <summary>A C# object that Java calls through an interface: Invoke calls the method of that name.</summary>
     public class AndroidJavaProxy
     {
-        public readonly string javaInterfaceName;
-
-        public AndroidJavaProxy(string javaInterface) { javaInterfaceName = javaInterface; }
+        /// <summary>The Java interface is only a name here: Invoke finds the method on this object.</summary>
+        public AndroidJavaProxy(string javaInterface) { }
 
         public virtual object Invoke(string methodName, object[] args)
         {

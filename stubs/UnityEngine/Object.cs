@@ -68,7 +68,8 @@ namespace UnityEngine
             Engine.roots.Add(this);
         }
 
-        GameObject(string name, bool inScene)
+        /// <summary>A copy's shell: no transform yet, and not in the scene.</summary>
+        GameObject(string name, bool copy)
         {
             this.name = name;
         }
