@@ -33,10 +33,11 @@ namespace ARPaint.Tests
         {
             using (Harness h = new Harness())
             {
-                h.ScanInto("Boy", "ClimbGamePage");
+                h.ScanInto("Boy", "ClimbGamePage", " 0 0 0 30 0 0");
                 Transform pack = Harness.Find("Boy GamePack").transform;
                 Assert.Equal("ImageTarget - Boy", pack.parent.name);
                 Assert.True(Near(pack.localPosition, Vector3.zero));
+                Assert.True(Near(pack.localRotation * new Vector3(0, 1, 0), new Vector3(0, 1, 0)));
                 Texture2D scanned = Harness.Keeper().ResultTexture;
                 foreach (string dressed in new[] { "Avatar", "Grass1", "Grass2", "Grass3", "Grass4" })
                     Assert.Same(scanned, Harness.Find(dressed).GetComponent<Renderer>().material.GetTexture("_MainTex"));

@@ -82,9 +82,9 @@ namespace ARPaint.Tests
         }
 
         /// <summary>Scans the sheet at the given pose and waits until its game page shows.</summary>
-        public void ScanInto(string tag, string gamePage)
+        public void ScanInto(string tag, string gamePage, string pose = "")
         {
-            Run("click Start", "track " + tag, "wait 3.2", "tap PortalGate");
+            Run("click Start", "track " + tag + pose, "wait 3.2", "tap PortalGate");
             Until(() => Active(gamePage), 2);
         }
 

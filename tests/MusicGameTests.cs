@@ -36,8 +36,10 @@ namespace ARPaint.Tests
         {
             using (Harness h = new Harness())
             {
-                h.ScanInto("Girl", "MusicGamePage");
-                Assert.Equal("ImageTarget - Girl", Harness.Find("Girl GamePack").transform.parent.name);
+                h.ScanInto("Girl", "MusicGamePage", " 0 0 0 30 0 0");
+                Transform pack = Harness.Find("Girl GamePack").transform;
+                Assert.Equal("ImageTarget - Girl", pack.parent.name);
+                Assert.True((pack.localRotation * new Vector3(0, 1, 0) - new Vector3(0, 1, 0)).magnitude < 0.05f);
                 Texture2D scanned = Harness.Keeper().ResultTexture;
                 foreach (string dressed in Enumerable.Range(1, 8).Select(i => "Girl" + i + "/Body").Concat(new[] { "Grass1", "Grass2", "Grass3" }))
                 {

@@ -161,6 +161,12 @@ namespace ARPaint.Tests
                 Assert.False(Harness.Active("PortalGate"));
                 h.Run("wait 2");
                 Assert.True(Harness.Active("PortalGate"));
+
+                // Home between the shot and the flattened texture: the next visit still scans.
+                h.Until(() => !Harness.Active("PortalGate"), 1.5f);
+                h.Run("click Home - Scan", "click Start", "wait 0.1");
+                Assert.True(Harness.Active("ScanPage"));
+                Assert.False(Harness.Active("Boom(Clone)"));
             }
         }
 

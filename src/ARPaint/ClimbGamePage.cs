@@ -132,9 +132,9 @@ namespace ARPaint{
 			gamePack.transform.parent = trackerGO.transform;
 			gamePack.transform.localScale = Vector3.one;
 			gamePack.name = "Boy GamePack";
-			// This sets world rotation, not local rotation, so the pack ignores the tracker's
-			// current orientation at spawn time.
-			gamePack.transform.rotation = Quaternion.Euler (GAME_ROTATION, 0, 0);
+			// Local rotation, so the pack's tilt is relative to the tracker whatever its pose at
+			// spawn time.
+			gamePack.transform.localRotation = Quaternion.Euler (GAME_ROTATION, 0, 0);
 			gamePack.transform.localPosition = new Vector3 (0, GAME_Y, GAME_Z);
 
 			// 角色

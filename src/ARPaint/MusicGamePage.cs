@@ -110,9 +110,9 @@ namespace ARPaint
             gamePack.transform.parent = imageTarget.transform;
             gamePack.transform.localScale = Vector3.one;
             gamePack.name = "Girl GamePack";
-            // World rotation, not local, so the tilt ignores the image target's current
+            // Local rotation, so the tilt is relative to the image target whatever its current
             // orientation.
-            gamePack.transform.rotation = Quaternion.Euler(GAME_ROTATION, 0, 0);
+            gamePack.transform.localRotation = Quaternion.Euler(GAME_ROTATION, 0, 0);
             gamePack.transform.localPosition = new Vector3(0, GAME_Y, GAME_Z);
             
             girls = new GirlController[TOTAL_GIRLS];

@@ -26,8 +26,8 @@ namespace ARPaint
             pageCenter = _pageCenter;
 
             openCVModel = _openCVModel;
-            // The callback only sets DONE; the texture is read and the page changed on the next
-            // update.
+            // The callback only sets DONE, and only while a shot is awaited; the texture is read
+            // and the page changed on the next update.
             openCVModel.registerCompleteEvent(OnTextureIsCreated);
 
             ZenleVio.Input.InputCapturer.cbf_input += OnClick;
@@ -42,7 +42,8 @@ namespace ARPaint
 
         private void OnTextureIsCreated()
         {
-            scanState = SCAN_STATE.DONE;
+            if (scanState == SCAN_STATE.GENERATE_TEXTURE)
+                scanState = SCAN_STATE.DONE;
         }
 
         private void OnClick(ZenleVio.Input.InputData inputData)
